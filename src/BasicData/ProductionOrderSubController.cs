@@ -1,0 +1,144 @@
+using System.Dynamic;
+using MES.Service.Modes;
+using MES.Service.service.BasicData;
+using MES.Service.util;
+using Microsoft.AspNetCore.Mvc;
+
+namespace MESApplication.Controllers.BasicData;
+
+/// <summary>
+/// Endpoints for production-order line items. Unlike the order controller, none of these write a
+/// MessageCenter log row.
+/// </summary>
+[ApiController]
+[Route("api/[controller]")]
+public class ProductionOrderSubController : ControllerBase
+{
+    /// <summary>
+    /// Created once per controller instance, so each request uses its own manager.
+    /// </summary>
+    private readonly ProductionOrderSubManager m = new();
+
+    /// <summary>
+    ///     查询所有
+    /// </summary>
+    /// <returns></returns>
+    [HttpPost("GetList")]
+    public ResponseResult GetList()
+    {
+        try
+        {
+            // Every endpoint wraps its payload under tbBillList so clients read the same response
+            // shape as the order endpoints.
+            dynamic t = new ExpandoObject();
+            t.tbBillList = m.GetList();
+            return new ResponseResult { status = 0, message = "OK", data = t };
+        }
+        catch (Exception e)
+        {
+            // Exceptions become an error response here rather than propagating, so the client
+            // always gets a ResponseResult body.
+            return ResponseResult.ResponseError(e);
+        }
+    }
+
+
+    /// <summary>
+    ///     根据ID查询
+    /// </summary>
+    /// <param name="id"></param>
+    /// <returns></returns>
+    [HttpPost("GetById")]
+    public ResponseResult GetById(int id)
+    {
+        try
+        {
+            dynamic t = new ExpandoObject();
+            t.tbBillList = m.GetById(id);
+            return new ResponseResult { status = 0, message = "OK", data = t };
+        }
+        catch (Exception e)
+        {
+            return ResponseResult.ResponseError(e);
+        }
+    }
+
+    /// <summary>
+    ///     根据主键删除
+    /// </summary>
+    /// <param name="ids"></param>
+    /// <returns></returns>
+    [HttpPost("DeleteByIds")]
+    public ResponseResult DeleteByIds([FromBody] object[] ids)
+    {
+        try
+        {
+            dynamic t = new ExpandoObject();
+            t.tbBillList = m.DeleteByIds(ids);
+            return new ResponseResult { status = 0, message = "OK", data = t };
+        }
+        catch (Exception e)
+        {
+            return ResponseResult.ResponseError(e);
+        }
+    }
+
+    /// <summary>
+    /// 插入一行数据
+    /// </summary>
+    /// <param name="data">实体实例(不能传null)</param>
+    /// <returns></returns>
+    [HttpPost("Insert")]
+    public ResponseResult Add([FromBody] ProductionOrderSub data)
+    {
+        try
+        {
+            dynamic t = new ExpandoObject();
+            t.tbBillList = m.Insert(data);
+            return new ResponseResult { status = 0, message = "OK", data = t };
+        }
+        catch (Exception e)
+        {
+            return ResponseResult.ResponseError(e);
+        }
+    }
+
+    /// <summary>
+    ///     插入一行数据并返回自增列
+    /// </summary>
+    /// <param name="data"></param>
+    /// <returns></returns>
+    [HttpPost("InsertReturnIdentity")]
+    public ResponseResult InsertReturnIdentity([FromBody] ProductionOrderSub data)
+    {
+        try
+        {
+            dynamic t = new ExpandoObject();
+            t.tbBillList = m.InsertReturnIdentity(data);
+            return new ResponseResult { status = 0, message = "OK", data = t };
+        }
+        catch (Exception e)
+        {
+            return ResponseResult.ResponseError(e);
+        }
+    }
+
+    /// <summary>
+    /// 更新一行数据
+    /// </summary>
+    /// <returns></returns>
+    [HttpPost("Update")]
+    public ResponseResult Update([FromBody] ProductionOrderSub data)
+    {
+        try
+        {
+            dynamic t = new ExpandoObject();
+            t.tbBillList = m.Update(data);
+            return new ResponseResult { status = 0, message = "OK", data = t };
+        }
+        catch (Exception e)
+        {
+            return ResponseResult.ResponseError(e);
+        }
+    }
+}
