@@ -29,7 +29,7 @@ namespace MESApplication.Filter
 
         public static ILogger? LoggerError { get; set; }
 
-        public async void OnActionExecuting(ActionExecutingContext context)
+        public void OnActionExecuting(ActionExecutingContext context)
         {
             _stopwatch = new Stopwatch();
             _stopwatch.Start();
@@ -47,7 +47,7 @@ namespace MESApplication.Filter
             var actionArguments = context.ActionArguments;
             foreach (var argument in actionArguments)
             {
-                var parameter = JsonConvert.DeserializeObject<Dictionary<string, object>>(argument.Value.ToString());
+                var parameter = new Dictionary<string, object> { [argument.Key] = argument.Value };
                 foreach (var item in parameter)
                     bodys.Add(item.Key, item.Value);
             }
@@ -139,7 +139,7 @@ namespace MESApplication.Filter
         {
             string filePath = DirectoryPath + "log";
             if (!System.IO.Directory.Exists(filePath)) System.IO.Directory.CreateDirectory(filePath);
-            string logFilePath = filePath + "\\" + DateTime.Now.ToString("yyyyMMddHH") + ".log";
+            string logFilePath = Path.Combine(filePath, DateTime.Now.ToString("yyyyMMddHH") + ".log");
             if (!File.Exists(logFilePath))
             {
                 using (File.Create(logFilePath)) { }

@@ -1,0 +1,44 @@
+using System.Text;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MESApplication.Tests;
+
+/// <summary>The program as it is joined, on its own port, over one temporary SQLite file for the run.</summary>
+public class App : IDisposable
+{
+    public static readonly string DbFile = Path.Combine(Path.GetTempPath(), $"mes-test-{Guid.NewGuid():N}.db");
+    private readonly WebApplicationFactory<Program> factory;
+    public readonly HttpClient Client;
+
+    public App()
+    {
+        Environment.SetEnvironmentVariable("ConnectionStrings__MES", "Data Source=" + DbFile);
+        factory = new WebApplicationFactory<Program>();
+        factory.UseKestrel(10054);
+        factory.StartServer();
+        Client = new HttpClient { BaseAddress = new Uri("http://localhost:10054/") };
+    }
+
+    /// <summary>Posts the body as JSON to the route and parses the answer.</summary>
+    public JToken Post(string route, object body = null)
+    {
+        var content = new StringContent(body is string s ? s : JsonConvert.SerializeObject(body ?? new { }), Encoding.UTF8, "application/json");
+        var response = Client.PostAsync(route, content).Result;
+        var text = response.Content.ReadAsStringAsync().Result;
+        return text.Length == 0 ? null : JToken.Parse(text);
+    }
+
+    public void Dispose()
+    {
+        factory.Dispose();
+        File.Delete(DbFile);
+    }
+}
+
+[CollectionDefinition("app")]
+public class AppCollection : ICollectionFixture<App> { }
