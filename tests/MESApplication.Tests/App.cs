@@ -8,7 +8,7 @@ using Xunit;
 
 namespace MESApplication.Tests;
 
-/// <summary>The program as it is joined, on its own port, over one temporary SQLite file for the run.</summary>
+/// <summary>The program as it is joined, on its own port (MES_TEST_PORT, else 10054), over one temporary SQLite file.</summary>
 public class App : IDisposable
 {
     public static readonly string DbFile = Path.Combine(Path.GetTempPath(), $"mes-test-{Guid.NewGuid():N}.db");
@@ -19,9 +19,10 @@ public class App : IDisposable
     {
         Environment.SetEnvironmentVariable("ConnectionStrings__MES", "Data Source=" + DbFile);
         factory = new WebApplicationFactory<Program>();
-        factory.UseKestrel(10054);
+        var port = int.Parse(Environment.GetEnvironmentVariable("MES_TEST_PORT") ?? "10054");
+        factory.UseKestrel(port);
         factory.StartServer();
-        Client = new HttpClient { BaseAddress = new Uri("http://localhost:10054/") };
+        Client = new HttpClient { BaseAddress = new Uri($"http://localhost:{port}/") };
     }
 
     /// <summary>Posts the body as JSON to the route and parses the answer.</summary>

@@ -61,7 +61,7 @@ public class MessageCenterTests(App app)
         var target = Log(new { TableName = "TARGET", Title = "before" });
         var id = Log(new
         {
-            TableName = "RESEND", Result = 0, Method = "POST", Url = "http://localhost:10054/api/MessageCenter/Update",
+            TableName = "RESEND", Result = 0, Method = "POST", Url = app.Client.BaseAddress + "api/MessageCenter/Update",
             Data = $"{{\"Id\":{target},\"TableName\":\"TARGET\",\"Title\":\"after\"}}"
         });
         Assert.True((bool)app.Post("api/MessageCenter/Resend", new { Id = id })["data"]["tbBillList"]);
@@ -72,7 +72,7 @@ public class MessageCenterTests(App app)
     [Fact]
     public void ResendRecordsAFailedCall()
     {
-        var id = Log(new { TableName = "RESEND", Result = 0, Method = "POST", Url = "http://localhost:10054/api/NoSuchRoute", Data = "{}" });
+        var id = Log(new { TableName = "RESEND", Result = 0, Method = "POST", Url = app.Client.BaseAddress + "api/NoSuchRoute", Data = "{}" });
         Assert.False((bool)app.Post("api/MessageCenter/Resend", new { Id = id })["data"]["tbBillList"]);
         Assert.Equal(1, (int)Row(id)["dealWith"]);
     }
