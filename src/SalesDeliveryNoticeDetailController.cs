@@ -1,12 +1,9 @@
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Authorization;
-using MES.Service.cache;
 using Microsoft.AspNetCore.Hosting;
-using sqlSugar.dal;
 using MES.Service.service;
 using System.Runtime.ConstrainedExecution;
-using Swashbuckle.AspNetCore.Swagger;
 using MES.Service.Modes;
 using MES.Service.util;
 
