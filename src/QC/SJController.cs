@@ -1,9 +1,7 @@
-using MES.Service.Dto.ASSObjMod;
 using MES.Service.Dto.service;
 using MES.Service.Modes;
 using MES.Service.service;
 using MES.Service.service.QC;
-using MES.Service.service.System;
 using MES.Service.util;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -523,7 +521,7 @@ namespace MESApplication.Controllers.QC
                 };
             }
 
-            string ftpHost = "ftp://203.0.113.10:21";
+            string ftpHost = AppSettings.Get("FtpHost:SJ");
             string ftpUser = "administrator";
             string ftpPass = "<FTP_PASSWORD>";
             // Files for a product live under PQC/SJ/{itemno} on the file server; download builds
@@ -562,7 +560,7 @@ namespace MESApplication.Controllers.QC
         {
             string fileName = data["fileName"]?.ToString();
             string itemno = data["itemno"]?.ToString();
-            string ftpHost = "ftp://203.0.113.10:21";
+            string ftpHost = AppSettings.Get("FtpHost:SJ");
             string ftpUser = "administrator";
             string ftpPass = "<FTP_PASSWORD>";
             string path = "PQC/SJ/" + itemno;

@@ -530,7 +530,7 @@ namespace MESApplication.Controllers.QC
                 };
             }
 
-            string ftpHost = "ftp://ftp-server.example:21";
+            string ftpHost = AppSettings.Get("FtpHost:XJ");
             string ftpUsername = "administrator";
             string ftpPassword = "<FTP_PASSWORD>";
             string targetPath = $"PQC/XJ/" + item;
@@ -560,7 +560,7 @@ namespace MESApplication.Controllers.QC
             string fileName = data["fileName"]?.ToString();
             string item = data["itemno"]?.ToString();
 
-            string ftpHost = "ftp://ftp-server.example:21";
+            string ftpHost = AppSettings.Get("FtpHost:XJ");
             string ftpUsername = "administrator";
             string ftpPassword = "<FTP_PASSWORD>";
             string targetPath = $"PQC/XJ/" + item;
