@@ -99,7 +99,7 @@ namespace MESApplication.Controllers.Base
             try
             {
                 HttpClient client = new HttpClient();
-                string url = "http://upgrade.example:8085/UpgradeInformation.json";
+                string url = AppSettings.Get("UpgradeUrl");
                 HttpResponseMessage response = await client.GetAsync(url);
                 response.EnsureSuccessStatusCode();
                 string responseBody = await response.Content.ReadAsStringAsync();
