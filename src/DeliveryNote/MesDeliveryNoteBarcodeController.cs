@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Mvc;
-using MESApplication.Controllers.Common;
 using MES.Service.Dto.webApi.DeliveryNote;
 using MES.Service.util;
 using MES.Service.Modes;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Mvc;
-using MESApplication.Controllers.Common;
 using MES.Service.Dto.webApi.DeliveryNote;
 using MES.Service.util;
 using MES.Service.Modes;
@@ -24,10 +23,10 @@ namespace MESApplication.Controllers.DeliveryNote
         private readonly String METHOD = "POST";
         private readonly String TableName = "MES_DELIVERY_NOTE";
         /// <summary>
-        /// The logged address uses MesDelivery, not this controller's DeliveryNote route, so log
-        /// entries do not match the paths clients call.
+        /// Recorded in the log as the call's address (this controller's route), so a resent log
+        /// entry reaches the same action.
         /// </summary>
-        private readonly String URL = "http://localhost:10054/api/MesDelivery/";
+        private readonly String URL = "http://localhost:10054/api/DeliveryNote/";
 
 
         #region 保存远程单据信息
