@@ -25,7 +25,7 @@ namespace MESApplication.Controllers.Warehouse
                 var tbBillList =  m.GetList();
                 return new ResponseResult()
                 {
-                    status = StatusCode.OK,
+                    status = MES.Service.util.StatusCode.OK,
                     message = "OK",
                     data = new { tbBillList }
                 };
@@ -46,7 +46,7 @@ namespace MESApplication.Controllers.Warehouse
                 var tbBillList =  m.GetById(id);
                 return new ResponseResult()
                 {
-                    status = StatusCode.OK,
+                    status = MES.Service.util.StatusCode.OK,
                     message = "OK",
                     data = new { tbBillList }
                 };
@@ -67,7 +67,7 @@ namespace MESApplication.Controllers.Warehouse
                 var tbBillList =  m.DeleteByIds(ids);
                 return new ResponseResult()
                 {
-                    status = StatusCode.OK,
+                    status = MES.Service.util.StatusCode.OK,
                     message = "OK",
                     data = new { tbBillList }
                 };
@@ -88,7 +88,7 @@ namespace MESApplication.Controllers.Warehouse
                 var tbBillList =  m.Insert(data);
                 return new ResponseResult()
                 {
-                    status = StatusCode.OK,
+                    status = MES.Service.util.StatusCode.OK,
                     message = "OK",
                     data = new { tbBillList }
                 };
@@ -109,7 +109,7 @@ namespace MESApplication.Controllers.Warehouse
                 var tbBillList =  m.InsertReturnIdentity(data);
                 return new ResponseResult()
                 {
-                    status = StatusCode.OK,
+                    status = MES.Service.util.StatusCode.OK,
                     message = "OK",
                     data = new { tbBillList }
                 };
@@ -130,7 +130,7 @@ namespace MESApplication.Controllers.Warehouse
                 var tbBillList =  m.Update(data);
                 return new ResponseResult()
                 {
-                    status = StatusCode.OK,
+                    status = MES.Service.util.StatusCode.OK,
                     message = "OK",
                     data = new { tbBillList }
                 };

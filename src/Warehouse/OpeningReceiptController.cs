@@ -23,7 +23,7 @@ namespace MESApplication.Controllers.Warehouse
                 var tbBillList = m.ScanInBarcodeQC(query);
                 return new ResponseResult()
                 {
-                    status = StatusCode.OK,
+                    status = MES.Service.util.StatusCode.OK,
                     message = "OK",
                     data = new { tbBillList }
                 };
@@ -42,7 +42,7 @@ namespace MESApplication.Controllers.Warehouse
                 var tbBillList =  m.GetForm(query);
                 return new ResponseResult()
                 {
-                    status = StatusCode.OK,
+                    status = MES.Service.util.StatusCode.OK,
                     message = "OK",
                     data = new { tbBillList }
                 };

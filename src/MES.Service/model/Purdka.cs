@@ -1,0 +1,13 @@
+using SqlSugar;
+
+namespace MES.Service.model;
+
+/// <summary>A row of the ERP's purchase table PURDKA, kept through its CRUD set.</summary>
+[SugarTable("PURDKA")]
+public class Purdka
+{
+    [SugarColumn(IsPrimaryKey = true, IsIdentity = true)]
+    public int Id { get; set; }
+    /// <summary>The ERP's document number.</summary>
+    public string FBillNo { get; set; }
+}
