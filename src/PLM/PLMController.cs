@@ -6,7 +6,6 @@ using System;
 using Microsoft.Extensions.Primitives;
 using MES.Service.Modes;
 using Newtonsoft.Json;
-using MES.Service.Dto.webApi.PLM;
 using MES.Service.Modes.QcIssueResult;
 
 

@@ -1,11 +1,9 @@
 using MES.Service.Dto.webApi.QcIssueResult;
 using MES.Service.Modes;
-using MES.Service.Modes.MoldRoom.dto;
 using MES.Service.Modes.QcIssueResult;
 using MES.Service.service;
 using MES.Service.service.QcIssueResult;
 using MES.Service.util;
-using MESApplication.Dto;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
