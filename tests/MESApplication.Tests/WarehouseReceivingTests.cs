@@ -126,6 +126,8 @@ public class WarehouseReceivingTests(App app)
     [InlineData("MesQaItemsDetect01", "releaseNo")]
     [InlineData("MesInvItemStocks", "itemNo")]
     [InlineData("MesInvBusiness2", "billNo")]
+    [InlineData("MesInvItemOuts", "billNo")]
+    [InlineData("MesInvItemOutCDetails", "itemBarcode")]
     public void CrudSet(string ctrl, string field)
     {
         JToken Row(int id) => Data($"{ctrl}/GetById?id={id}");
