@@ -1,5 +1,4 @@
 using AngleSharp.Text;
-using Masuit.Tools.Mime;
 using MES.Service.Dto.service;
 using MES.Service.Modes;
 using MES.Service.service;

@@ -126,6 +126,10 @@ public class WarehouseReceivingTests(App app)
     [InlineData("MesQaItemsDetect01", "releaseNo")]
     [InlineData("MesInvItemStocks", "itemNo")]
     [InlineData("MesInvBusiness2", "billNo")]
+    [InlineData("MesInvItemMoves", "billNo")]
+    [InlineData("MesItemQt", "billNo")]
+    [InlineData("MesItemQtrk", "billNo")]
+    [InlineData("XbRackingTaskSyxtLog", "taskNo")]
     public void CrudSet(string ctrl, string field)
     {
         JToken Row(int id) => Data($"{ctrl}/GetById?id={id}");

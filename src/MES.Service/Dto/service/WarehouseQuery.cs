@@ -15,4 +15,6 @@ public class WarehouseQuery
     public int PageSize { get; set; }
     /// <summary>The scanned barcodes to save (ItemBarcode, ItemNo, LotNo, Quantity).</summary>
     public List<MesInvItemBarcodes> Barcodes { get; set; }
+    /// <summary>The bills to approve together (moves).</summary>
+    public List<string> BillNos { get; set; }
 }

@@ -24,4 +24,12 @@ public class MesInvItemStocksManager : Repository<MesInvItemStocks>
         new MesInvBusiness2Manager().Insert(new MesInvBusiness2
             { BillNo = billNo, ItemNo = itemNo, LotNo = lotNo, DepotSectionCode = sectionCode, Quantity = quantity });
     }
+
+    /// <summary>Takes the quantity out of the stock of the item and batch in the section, refusing more than is there.</summary>
+    public void TakeStock(string billNo, string itemNo, string lotNo, string sectionCode, decimal quantity)
+    {
+        var row = GetFirst(s => s.ItemNo == itemNo && s.LotNo == lotNo && s.DepotSectionCode == sectionCode);
+        if ((row?.Quantity ?? 0) < quantity) throw new Exception($"库存不足: {itemNo} {lotNo} {sectionCode}");
+        AddStock(billNo, itemNo, lotNo, sectionCode, -quantity);
+    }
 }
