@@ -128,6 +128,10 @@ public class WarehouseReceivingTests(App app)
     [InlineData("MesInvBusiness2", "billNo")]
     [InlineData("MesInvItemOuts", "billNo")]
     [InlineData("MesInvItemOutCDetails", "itemBarcode")]
+    [InlineData("MesInvItemMoves", "billNo")]
+    [InlineData("MesItemQt", "billNo")]
+    [InlineData("MesItemQtrk", "billNo")]
+    [InlineData("XbRackingTaskSyxtLog", "taskNo")]
     public void CrudSet(string ctrl, string field)
     {
         JToken Row(int id) => Data($"{ctrl}/GetById?id={id}");
