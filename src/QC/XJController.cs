@@ -1,8 +1,6 @@
-using MES.Service.Dto.mes;
 using MES.Service.Dto.service;
 using MES.Service.Modes;
 using MES.Service.service.QC;
-using MES.Service.service.QC.MESApp;
 using MES.Service.util;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;

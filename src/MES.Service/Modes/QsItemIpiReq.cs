@@ -4,7 +4,7 @@ namespace MES.Service.Modes;
 
 /// <summary>A first-article inspection bill (首检单, SJ): its number, the item and quantity inspected, state and remarks.</summary>
 [SugarTable("QS_ITEM_IPI_REQ")]
-public class QsItemIpiReq
+public class QsItemIpiReq : IQcBill
 {
     [SugarColumn(IsPrimaryKey = true, IsIdentity = true)]
     public decimal Id { get; set; }

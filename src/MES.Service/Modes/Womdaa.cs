@@ -11,4 +11,5 @@ public class Womdaa
     public string Daa001 { get; set; }
     public string Daa002 { get; set; }
     public decimal? Daa008 { get; set; }
+    public string Daa020 { get; set; } // the production line (MesLine.FNumber) it runs on
 }

@@ -26,4 +26,13 @@ public class Repository<T> : SimpleClient<T> where T : class, new()
         var result = Context.Ado.UseTran(action);
         return result.IsSuccess ? true : throw result.ErrorException;
     }
+
+    /// <summary>Changes the row with that id; answers the rows changed (0 when there is none).</summary>
+    protected static int Change<TRow>(Repository<TRow> table, decimal id, Action<TRow> change) where TRow : class, new()
+    {
+        var row = table.GetById(id);
+        if (row == null) return 0;
+        change(row);
+        return table.Update(row) ? 1 : 0;
+    }
 }
