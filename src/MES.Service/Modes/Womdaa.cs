@@ -11,4 +11,6 @@ public class Womdaa
     public string Daa001 { get; set; }
     public string Daa002 { get; set; }
     public decimal? Daa008 { get; set; }
+    /// <summary>The production line (MesLine.FNumber) it runs on.</summary>
+    public string Daa020 { get; set; }
 }
