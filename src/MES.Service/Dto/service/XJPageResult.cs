@@ -18,4 +18,7 @@ public class XJPageResult
     public string Remarks { get; set; }
     public string CreateBy { get; set; }
     public DateTime? CreateDate { get; set; }
+
+    /// <summary>The same filter as SJ's, for the bill lists that page like SJ (RKJ).</summary>
+    public SJPageResult AsSJ() => new() { ReleaseNo = ReleaseNo, State = State, Date = Date, StartIndex = StartIndex, Limit = Limit };
 }

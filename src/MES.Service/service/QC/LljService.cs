@@ -7,7 +7,7 @@ namespace MES.Service.service.QC;
 /// Incoming inspection (来料检, Llj) of a release (the inspection request's ReleaseNo): its bill, the items to check
 /// (pid), their results (id) and the final conclusion, which the release's requests take as their QC state.
 /// </summary>
-public class LljService : Repository<LtsLlj>
+public class LljService : QcBillService<LtsLlj>
 {
     private readonly Repository<MesQaItemsDetect02> items = new();
     private readonly Repository<MesQaItemsDetectDetail12> details = new();
@@ -15,16 +15,8 @@ public class LljService : Repository<LtsLlj>
     /// <summary>The page of bills that match the filter, newest first, and how many match.</summary>
     public (List<LtsLlj>, int) GetPage(XJPageResult query)
     {
-        var rows = AsQueryable();
-        if (!string.IsNullOrEmpty(query.ReleaseNo)) rows = rows.Where(b => b.ReleaseNo.Contains(query.ReleaseNo));
-        if (!string.IsNullOrEmpty(query.State)) rows = rows.Where(b => b.FcheckResu == query.State);
-        if (query.Date != null)
-        {
-            DateTime from = query.Date.Value.Date, to = from.AddDays(1);
-            rows = rows.Where(b => b.CreateDate >= from && b.CreateDate < to);
-        }
-        var page = rows.OrderByDescending(b => b.Id).Skip(query.StartIndex);
-        return ((query.Limit > 0 ? page.Take(query.Limit) : page).ToList(), rows.Count());
+        var all = Page(AsQueryable(), new SJPageResult { ReleaseNo = query.ReleaseNo, State = query.State, Date = query.Date });
+        return (all.Skip(query.StartIndex).Take(query.Limit > 0 ? query.Limit : all.Count).ToList(), all.Count);
     }
 
     /// <summary>The items to check on the release, from the standard of the item number with the samples for the lot quantity; not saved until saveItem.</summary>
@@ -91,7 +83,7 @@ public class LljService : Repository<LtsLlj>
     public string IqcQaSubmit(LLJDto dto)
     {
         var bill = GetFirst(b => b.ReleaseNo == dto.ReleaseNo) ?? throw new Exception("来料检单不存在: " + dto.ReleaseNo);
-        bill.FcheckResu = dto.FcheckResu;
+        bill.State = dto.FcheckResu;
         bill.UpdateBy = dto.UpdateBy;
         var requests = new Repository<MesQaItemsDetect01>();
         UseTran(() =>
@@ -99,19 +91,10 @@ public class LljService : Repository<LtsLlj>
             Update(bill);
             foreach (var request in requests.GetList(r => r.ReleaseNo == bill.ReleaseNo))
             {
-                request.FcheckResu = bill.FcheckResu;
+                request.FcheckResu = bill.State;
                 requests.Update(request);
             }
         });
-        return bill.FcheckResu;
-    }
-
-    /// <summary>Changes the row with that id; answers the rows changed (0 when there is none).</summary>
-    private static int Change<T>(Repository<T> table, decimal id, Action<T> change) where T : class, new()
-    {
-        var row = table.GetById(id);
-        if (row == null) return 0;
-        change(row);
-        return table.Update(row) ? 1 : 0;
+        return bill.State;
     }
 }

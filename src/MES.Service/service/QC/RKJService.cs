@@ -9,7 +9,7 @@ namespace MES.Service.service.QC;
 /// Warehouse-entry inspection (入库检, RKJ): bills (gid) of a work order on a line, the items to check on them (pid),
 /// the results of each item on each sampled SN (id); submitting judges the bill from its SNs and reports it to the ERP.
 /// </summary>
-public class RKJService : Repository<QsItemOqcReq>
+public class RKJService : QcBillService<QsItemOqcReq>
 {
     public const string Pass = "合格", Concession = "让步", Fail = "不合格";
 
@@ -63,19 +63,7 @@ public class RKJService : Repository<QsItemOqcReq>
     }
 
     /// <summary>The bills that match the filter, newest first.</summary>
-    public List<QsItemOqcReq> getPage(XJPageResult query)
-    {
-        var rows = AsQueryable();
-        if (!string.IsNullOrEmpty(query.ReleaseNo)) rows = rows.Where(b => b.ReleaseNo.Contains(query.ReleaseNo));
-        if (!string.IsNullOrEmpty(query.State)) rows = rows.Where(b => b.State == query.State);
-        if (query.Date != null)
-        {
-            DateTime from = query.Date.Value.Date, to = from.AddDays(1);
-            rows = rows.Where(b => b.CreateDate >= from && b.CreateDate < to);
-        }
-        rows = rows.OrderByDescending(b => b.Id).Skip(query.StartIndex);
-        return (query.Limit > 0 ? rows.Take(query.Limit) : rows).ToList();
-    }
+    public List<QsItemOqcReq> getPage(XJPageResult query) => Page(AsQueryable(), query.AsSJ());
 
     /// <summary>The items of bill <paramref name="pid"/> (only item <paramref name="id"/> unless it is 0) and the SNs checked on them, each with its judgement.</summary>
     public object GetItems(decimal pid, decimal id)
@@ -153,13 +141,4 @@ public class RKJService : Repository<QsItemOqcReq>
     /// <summary>The worst judgement of the results: fail, concession, else pass.</summary>
     private static string Judge(IEnumerable<QsItemOqcItemDetail> results) =>
         results.Any(r => r.Fstand == Fail) ? Fail : results.Any(r => r.Fstand == Concession) ? Concession : Pass;
-
-    /// <summary>Changes the row with that id; answers the rows changed (0 when there is none).</summary>
-    private static int Change<T>(Repository<T> table, decimal id, Action<T> change) where T : class, new()
-    {
-        var row = table.GetById(id);
-        if (row == null) return 0;
-        change(row);
-        return table.Update(row) ? 1 : 0;
-    }
 }

@@ -9,7 +9,7 @@ namespace MES.Service.service.QC;
 /// First-article inspection (首检, SJ): bills (gid), the items to check on them (pid), the results of each item (id),
 /// the work orders linked to a bill; and the product files on the FTP server, which XJ fetches through it too.
 /// </summary>
-public class SJService : Repository<QsItemIpiReq>
+public class SJService : QcBillService<QsItemIpiReq>
 {
     private readonly Repository<QsItemIpiItem> items = new();
     private readonly Repository<QsItemIpiItemDetail> details = new();
@@ -18,19 +18,7 @@ public class SJService : Repository<QsItemIpiReq>
     public string getMaxBillNo() => BillNumbers.Next("SJ", AsQueryable().Select(b => b.ReleaseNo));
 
     /// <summary>The bills that match the filter, newest first.</summary>
-    public List<QsItemIpiReq> getPage(SJPageResult query)
-    {
-        var rows = AsQueryable();
-        if (!string.IsNullOrEmpty(query.ReleaseNo)) rows = rows.Where(b => b.ReleaseNo.Contains(query.ReleaseNo));
-        if (!string.IsNullOrEmpty(query.State)) rows = rows.Where(b => b.State == query.State);
-        if (query.Date != null)
-        {
-            DateTime from = query.Date.Value.Date, to = from.AddDays(1);
-            rows = rows.Where(b => b.CreateDate >= from && b.CreateDate < to);
-        }
-        rows = rows.OrderByDescending(b => b.Id).Skip(query.StartIndex);
-        return (query.Limit > 0 ? rows.Take(query.Limit) : rows).ToList();
-    }
+    public List<QsItemIpiReq> getPage(SJPageResult query) => Page(AsQueryable(), query);
 
     /// <summary>The items to check for an item number, from its standard; not saved until SaveItem.</summary>
     public List<QsItemIpiItem> SetQSItems(string itemNo, decimal? workQty) =>
@@ -138,14 +126,5 @@ public class SJService : Repository<QsItemIpiReq>
         request.Method = method;
         request.Credentials = new NetworkCredential(user, pass);
         return (FtpWebResponse)request.GetResponse();
-    }
-
-    /// <summary>Changes the row with that id; answers the rows changed (0 when there is none).</summary>
-    private static int Change<T>(Repository<T> table, decimal id, Action<T> change) where T : class, new()
-    {
-        var row = table.GetById(id);
-        if (row == null) return 0;
-        change(row);
-        return table.Update(row) ? 1 : 0;
     }
 }
