@@ -1,7 +1,6 @@
 using MES.Service.Dto.service;
 using MES.Service.Modes;
 using MES.Service.service.QC;
-using MES.Service.service.store;
 using MES.Service.util;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
