@@ -1,8 +1,8 @@
 namespace MES.Service.Dto.service;
 
 /// <summary>
-/// The page query of the QC bill lists (part of the bill number, the state, the day made; StartIndex rows skipped,
-/// Limit rows, 0: all) and, for XJ getPage, the row answered.
+/// The filter of an inspection bill list (part of the bill number, the state, the day made; StartIndex rows skipped,
+/// Limit rows, 0: all), and a row of the XJ list: the bill's gid (Id), number, line, item, quantity, state, remarks.
 /// </summary>
 public class XJPageResult
 {
