@@ -17,8 +17,6 @@ public class SugarTable : TableAttribute
 
 public class SugarColumn : ColumnAttribute
 {
-    public string ColumnName { get => Name; set => Name = value; }
-    public bool IsIgnore { get => !IsColumn; set => IsColumn = !value; }
     // SQLite numbers rows only in an INTEGER key, whatever the member's type.
     public new bool IsIdentity { get => base.IsIdentity; set { base.IsIdentity = value; if (value) DbType = "INTEGER"; } }
 }
@@ -35,7 +33,6 @@ public class DbResult<T>
 {
     public bool IsSuccess { get; set; }
     public Exception ErrorException { get; set; }
-    public T Data { get; set; }
 }
 
 /// <summary>The client: one per program, safe to share; a transaction belongs to the flow that began it.</summary>
@@ -75,7 +72,7 @@ public class AdoProvider
     /// <summary>Runs the action in one transaction: all of it is kept, or none of it.</summary>
     public DbResult<bool> UseTran(Action action)
     {
-        if (scope.Tran != null) { action(); return new DbResult<bool> { IsSuccess = true, Data = true }; }
+        if (scope.Tran != null) { action(); return new DbResult<bool> { IsSuccess = true }; }
         using var db = new DataConnection(scope.Options);
         db.BeginTransaction();
         scope.Tran = db;
@@ -83,7 +80,7 @@ public class AdoProvider
         {
             action();
             db.CommitTransaction();
-            return new DbResult<bool> { IsSuccess = true, Data = true };
+            return new DbResult<bool> { IsSuccess = true };
         }
         catch (Exception e)
         {

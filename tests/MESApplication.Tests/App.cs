@@ -18,9 +18,10 @@ public class App : IDisposable
     public App()
     {
         Environment.SetEnvironmentVariable("ConnectionStrings__MES", "Data Source=" + DbFile);
-        // The product files come from the FTP server on this machine that .ci/run starts, never from the address in settings.
+        // The product files and the upgrade file come from the servers on this machine that .ci/run starts, never from the hosts in settings.
         Environment.SetEnvironmentVariable("FtpHost__SJ", Environment.GetEnvironmentVariable("FtpHost__SJ") ?? "ftp://127.0.0.1:2121");
         Environment.SetEnvironmentVariable("FtpHost__XJ", Environment.GetEnvironmentVariable("FtpHost__XJ") ?? "ftp://127.0.0.1:2121");
+        Environment.SetEnvironmentVariable("UpgradeUrl", Environment.GetEnvironmentVariable("UpgradeUrl") ?? "http://127.0.0.1:8085/UpgradeInformation.json");
         factory = new WebApplicationFactory<Program>();
         var port = int.Parse(Environment.GetEnvironmentVariable("MES_TEST_PORT") ?? "10054");
         factory.UseKestrel(port);
