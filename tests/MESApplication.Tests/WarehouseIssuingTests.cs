@@ -72,6 +72,17 @@ public class WarehouseIssuingTests(App app)
     }
 
     [Fact]
+    public void ApprovalIsRefusedWholeWhenABatchHoldsLessThanTheBillTakes()
+    {
+        Receive("W10-R8", "W10-I8", "合格", ("W10-C10", 10), ("W10-C11", 10));
+        Data("MesItemQt/MiscellaneousIssues", new
+            { BillNo = "W10-Q8", CreateBy = "W10U", Items = new[] { new { ItemNo = "W10-I8", LotNo = "L1", DepotSectionCode = "W10-R8-S", Quantity = 5 } } });
+        Save("W10-O8", "销售出库", "W10-I8", 20, "W10-C10", "W10-C11");
+        Assert.Equal("库存不足: W10-I8 L1 W10-R8-S", Error("MesInvItemOuts/Audit", Bill("W10-O8")));
+        Assert.Equal((15m, 0), (Stock("W10-I8"), (int)Data("MesInvItemOuts/GetPage", Bill("W10-O8"))[0]["status"]));
+    }
+
+    [Fact]
     public void ProductionPickingBillsArePagedApprovedAndReported()
     {
         Receive("W10-R4", "W10-I4", "合格", ("W10-C6", 3));

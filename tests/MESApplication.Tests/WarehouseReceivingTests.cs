@@ -67,6 +67,19 @@ public class WarehouseReceivingTests(App app)
     }
 
     [Fact]
+    public void DeApproveIsRefusedWholeWhenABatchHoldsLessThanTheReceiptBrought()
+    {
+        Section("W9-S7", "W9D7");
+        Data("MesInvItemInCDetails/SaveBarCodes", Scan("W9-B7", "W9-S7", "W9-I7", ("W9-C13", "L1", 5), ("W9-C14", "L2", 25)));
+        Data("MesInvItemInCDetails/Audit", new { BillNo = "W9-B7" });
+        Data("MesItemQt/MiscellaneousIssues", new
+            { BillNo = "W9-Q7", CreateBy = "W9U", Items = new[] { new { ItemNo = "W9-I7", LotNo = "L2", DepotSectionCode = "W9-S7", Quantity = 10 } } });
+        Assert.Equal("库存不足: W9-I7 L2 W9-S7", Error("MesInvItemInCDetails/DeApprove", new { BillNo = "W9-B7" }));
+        Assert.Equal(new[] { 5m, 15m }, Data("MesInvItemStocks/GetList").Where(s => (string)s["itemNo"] == "W9-I7").Select(s => (decimal)s["quantity"]));
+        Assert.Equal("入库单已审核: W9-B7", Error("MesInvItemInCDetails/Audit", new { BillNo = "W9-B7" }));
+    }
+
+    [Fact]
     public void SaveMessageCenterRecordsTheReceiptForTheErp()
     {
         Section("W9-S4", "W9D4");

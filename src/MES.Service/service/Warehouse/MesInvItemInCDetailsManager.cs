@@ -15,15 +15,16 @@ public class MesInvItemInCDetailsManager : Repository<MesInvItemInCDetails>
     /// <summary>Approves the bill: each line's quantity goes into stock.</summary>
     public bool audit(WarehouseQuery query) => SetStatus(query, 1, "入库单已审核: ");
 
-    /// <summary>Takes the approval back: each line's quantity comes out of stock again.</summary>
+    /// <summary>Takes the approval back: each line's quantity comes out of stock again, refused past what a batch holds.</summary>
     public bool deApprove(WarehouseQuery query) => SetStatus(query, 0, "入库单未审核: ");
 
     private bool SetStatus(WarehouseQuery query, short status, string refused) => UseTran(() =>
     {
         var bill = bills.GetBill(query.BillNo);
         if (bill.Status == status) throw new Exception(refused + bill.BillNo);
+        Action<string, string, string, string, decimal> change = status == 1 ? stocks.AddStock : stocks.TakeStock;
         foreach (var line in GetList(l => l.Pid == bill.Id))
-            stocks.AddStock(bill.BillNo, line.ItemNo, line.LotNo, line.DepotSectionCode, status == 1 ? line.Quantity : -line.Quantity);
+            change(bill.BillNo, line.ItemNo, line.LotNo, line.DepotSectionCode, line.Quantity);
         bill.Status = status;
         bills.Update(bill);
     });

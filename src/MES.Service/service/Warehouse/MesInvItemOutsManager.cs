@@ -61,11 +61,12 @@ public class MesInvItemOutsManager : Repository<MesInvItemOuts>
     public bool DeApprove(WarehouseQuery query) =>
         DeApproveBefore(query) ? SetStatus(GetBill(query.BillNo), 0) : throw new Exception("出库单不可反审核: " + query.BillNo);
 
-    /// <summary>Sets the approval state, taking the bill's lines out of stock (1) or back in (0), batch by batch.</summary>
+    /// <summary>Sets the approval state, taking the bill's lines out of stock (1; refused past what a batch holds) or back in (0), batch by batch.</summary>
     private bool SetStatus(MesInvItemOuts bill, short status) => UseTran(() =>
     {
+        Action<string, string, string, string, decimal> change = status == 1 ? stocks.TakeStock : stocks.AddStock;
         foreach (var batch in details.GetList(d => d.Pid == bill.Id).GroupBy(d => (d.ItemNo, d.LotNo, d.DepotSectionCode)))
-            stocks.AddStock(bill.BillNo, batch.Key.ItemNo, batch.Key.LotNo, batch.Key.DepotSectionCode, (status == 1 ? -1 : 1) * batch.Sum(d => d.Quantity));
+            change(bill.BillNo, batch.Key.ItemNo, batch.Key.LotNo, batch.Key.DepotSectionCode, batch.Sum(d => d.Quantity));
         bill.Status = status;
         Update(bill);
     });
