@@ -1,4 +1,5 @@
 using System.Data;
+using MES.Service.Dto.@base;
 using MES.Service.Modes;
 using MES.Service.service;
 using MES.Service.util;
