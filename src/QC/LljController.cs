@@ -40,15 +40,15 @@ namespace MESApplication.Controllers.QC
         [HttpPost("setJYItem")]
         public ResponseResult setJYItem([FromBody] JObject data)
         {
-            // These fields are read with non-null-conditional ToString, so itemNo, quantity and
-            // releaseNo must all be present in the body.
-            string itemNo = data["itemNo"].ToString();
-            // Convert.ToDecimal parses with the server's current culture, so a decimal separator
-            // like the one in "1.5" must match that culture.
-            decimal quantity = Convert.ToDecimal(data["quantity"].ToString());
-            string releaseNo = data["releaseNo"].ToString();
             try
             {
+                // These fields are read with non-null-conditional ToString, so itemNo, quantity and
+                // releaseNo must all be present in the body.
+                string itemNo = data["itemNo"].ToString();
+                // Convert.ToDecimal parses with the server's current culture, so a decimal separator
+                // like the one in "1.5" must match that culture.
+                decimal quantity = Convert.ToDecimal(data["quantity"].ToString());
+                string releaseNo = data["releaseNo"].ToString();
                 dynamic res = new ExpandoObject();
                 var tbBillList = new LljService().SetItems(itemNo, quantity, releaseNo);
                 res.tbBillList = tbBillList;

@@ -65,9 +65,9 @@ namespace MESApplication.Controllers.QC
         [HttpPost("SetQSItems")]//设置成品出货编号
         public ResponseResult SetQSItems([FromBody] JObject data)
         {
-            var itemNo = data["itemNo"].ToString();
             try
             {
+                var itemNo = data["itemNo"].ToString();
                 dynamic resultInfos = new System.Dynamic.ExpandoObject();
                 var result = m.SetQSItems(itemNo);
                 resultInfos.tbBillList = result;
@@ -88,10 +88,10 @@ namespace MESApplication.Controllers.QC
         [HttpPost("SaveItem")]//创建放行单
         public ResponseResult SaveItem([FromBody] JObject data)
         {
-            var releaseNo = data["releaseNo"].ToString();
-            var items = data["items"].ToObject<List<QsItemIpiItem>>();
             try
             {
+                var releaseNo = data["releaseNo"].ToString();
+                var items = data["items"].ToObject<List<QsItemIpiItem>>();
                 dynamic resultInfos = new System.Dynamic.ExpandoObject();
                 var result = m.SaveItem(releaseNo, items);
                 resultInfos.tbBillList = result;

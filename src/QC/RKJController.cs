@@ -56,9 +56,9 @@ namespace MESApplication.Controllers.QC
         [HttpPost("getDaa001")]
         public ResponseResult getDaa001([FromBody] JObject data)
         {
-            string lineNo = data["lineNo"].ToString();
             try
             {
+                string lineNo = data["lineNo"].ToString();
                 dynamic tb = new ExpandoObject();
                 var lines = new RKJService().GetDaa001s(lineNo);
                 tb.tbBillList = lines;
@@ -75,10 +75,10 @@ namespace MESApplication.Controllers.QC
         [HttpPost("setJYItem")]
         public ResponseResult setJYItem([FromBody] JObject data)
         {
-            string itemNo = data["itemNo"].ToString();
-            decimal quantity = Convert.ToDecimal(data["quantity"].ToString());
             try
             {
+                string itemNo = data["itemNo"].ToString();
+                decimal quantity = Convert.ToDecimal(data["quantity"].ToString());
                 dynamic tb = new ExpandoObject();
                 var lines = new RKJService().SetItems(itemNo,quantity);
                 tb.tbBillList = lines;

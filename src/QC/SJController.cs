@@ -88,8 +88,6 @@ namespace MESApplication.Controllers.QC
         {
 
             //获取参数
-            string itemNo = data["itemNo"].ToString();
-
             // A missing or unparsable workQty is not an error: it stays null and SetQSItems
             // receives no quantity. For example "12.5" becomes 12.5, while "abc" or an absent
             // field becomes null.
@@ -101,6 +99,7 @@ namespace MESApplication.Controllers.QC
 
             try
             {
+                string itemNo = data["itemNo"].ToString();
                 dynamic retdata = new ExpandoObject();
 
                 SJService s = new SJService();
@@ -128,10 +127,9 @@ namespace MESApplication.Controllers.QC
         {
 
             //获取参数
-            string daa001 = data["daa001"].ToString();
-
             try
             {
+                string daa001 = data["daa001"].ToString();
                 dynamic retdata = new ExpandoObject();
 
                 SJService s = new SJService();
@@ -522,8 +520,8 @@ namespace MESApplication.Controllers.QC
             }
 
             string ftpHost = AppSettings.Get("FtpHost:SJ");
-            string ftpUser = "administrator";
-            string ftpPass = "<FTP_PASSWORD>";
+            string ftpUser = AppSettings.Get("FtpUser");
+            string ftpPass = AppSettings.Get("FtpPassword");
             // Files for a product live under PQC/SJ/{itemno} on the file server; download builds
             // the same path, so both must change together.
             string ftpDirectoryPath = "PQC"+"/"+ "SJ"+"/"+itemno;
@@ -561,8 +559,8 @@ namespace MESApplication.Controllers.QC
             string fileName = data["fileName"]?.ToString();
             string itemno = data["itemno"]?.ToString();
             string ftpHost = AppSettings.Get("FtpHost:SJ");
-            string ftpUser = "administrator";
-            string ftpPass = "<FTP_PASSWORD>";
+            string ftpUser = AppSettings.Get("FtpUser");
+            string ftpPass = AppSettings.Get("FtpPassword");
             string path = "PQC/SJ/" + itemno;
 
             // Both parts are checked for ".." before they are joined into the server path, since
@@ -592,8 +590,8 @@ namespace MESApplication.Controllers.QC
                 // 保存到临时目录
                 var filePath = Path.Combine(Path.GetTempPath(), fileId);
                 // The file is staged under a random GUID name in the temp directory; that GUID is
-                // the only handle downloadTemp accepts. Nothing here deletes the file after it is
-                // served.
+                // the only handle downloadTemp accepts, and downloadTemp deletes the file once it
+                // has read it.
                 System.IO.File.WriteAllBytes(filePath, fileContent);
                 
                 // 构造下载URL
@@ -624,7 +622,7 @@ namespace MESApplication.Controllers.QC
         /// is exactly "..". Unescaping first catches encoded forms, so "a%2F..%2Fb" gives segments
         /// a, .., b and is rejected. Null or empty input returns false.
         /// </summary>
-        private static bool HasParentSegment(string value)
+        internal static bool HasParentSegment(string value)
         {
             if (string.IsNullOrEmpty(value))
             {
@@ -641,13 +639,14 @@ namespace MESApplication.Controllers.QC
         }
 
         /// <summary>
-        /// The extension test is case-sensitive, so "PHOTO.JPG" falls back to
-        /// application/octet-stream. Word and Excel files map to the legacy types for both old and
-        /// new extensions. A null fileName throws here.
+        /// The extension test ignores case, so "PHOTO.JPG" is image/jpeg. Word and Excel files map
+        /// to the legacy types for .doc/.xls and to the Open XML types for .docx/.xlsx. A null
+        /// fileName throws here.
         /// </summary>
         private string GetMimeType(string fileName)
         {
             var mimeType = "application/octet-stream";
+            fileName = fileName.ToLowerInvariant();
             if (fileName.EndsWith(".jpg") || fileName.EndsWith(".jpeg"))
             {
                 mimeType = "image/jpeg";
@@ -664,13 +663,21 @@ namespace MESApplication.Controllers.QC
             {
                 mimeType = "application/pdf";
             }
-            else if (fileName.EndsWith(".doc") || fileName.EndsWith(".docx"))
+            else if (fileName.EndsWith(".doc"))
             {
                 mimeType = "application/msword";
             }
-            else if (fileName.EndsWith(".xls") || fileName.EndsWith(".xlsx"))
+            else if (fileName.EndsWith(".docx"))
+            {
+                mimeType = "application/vnd.openxmlformats-officedocument.wordprocessingml.document";
+            }
+            else if (fileName.EndsWith(".xls"))
             {
                 mimeType = "application/vnd.ms-excel";
+            }
+            else if (fileName.EndsWith(".xlsx"))
+            {
+                mimeType = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
             }
             return mimeType;
         }
@@ -695,6 +702,7 @@ namespace MESApplication.Controllers.QC
             // only sets the MIME type and the name offered to the browser, never the path that is
             // read.
             var fileBytes = System.IO.File.ReadAllBytes(filePath);
+            System.IO.File.Delete(filePath);
             // 返回文件
             return File(fileBytes, GetMimeType(fileName), fileName);
         }

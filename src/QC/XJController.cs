@@ -21,9 +21,9 @@ namespace MESApplication.Controllers.QC
         public ResponseResult getAll([FromBody] JObject data)
         {
 
-            Int32 modify1Flag = Convert.ToInt32(data["modify1Flag"].ToString());
             try
             {
+                Int32 modify1Flag = Convert.ToInt32(data["modify1Flag"].ToString());
 
                 dynamic ret = new System.Dynamic.ExpandoObject();
 
@@ -95,10 +95,10 @@ namespace MESApplication.Controllers.QC
         [HttpPost("getDaa001")]
         public ResponseResult getDaa001([FromBody] JObject data)
         {
-            string daa020 = data["daa020"].ToString();
-            string item = data["item"].ToString();
             try
             {
+                string daa020 = data["daa020"].ToString();
+                string item = data["item"].ToString();
                 dynamic ret = new System.Dynamic.ExpandoObject();
                 var tbBillList = new XJService().getDaa001(daa020, item);
                 ret.tbBillList = tbBillList;
@@ -119,9 +119,9 @@ namespace MESApplication.Controllers.QC
         [HttpPost("getBoardItem")]
         public ResponseResult getBoardItem([FromBody] JObject data)
         {
-            string lineNo = data["lineNo"].ToString();
             try
             {
+                string lineNo = data["lineNo"].ToString();
                 dynamic ret = new System.Dynamic.ExpandoObject();
                 List<MesItems> tbBillList = new XJService().getBoardItem(lineNo);
                 ret.tbBillList = tbBillList;
@@ -142,9 +142,9 @@ namespace MESApplication.Controllers.QC
         [HttpPost("getItem")]
         public ResponseResult getItem([FromBody] JObject data)
         {
-            string daa001 = data["daa001"].ToString();
             try
             {
+                string daa001 = data["daa001"].ToString();
                 dynamic ret = new System.Dynamic.ExpandoObject();
                 List<Womdaa> tbBillList = new XJService().getItem(daa001);
                 ret.tbBillList = tbBillList;
@@ -167,7 +167,6 @@ namespace MESApplication.Controllers.QC
         [HttpPost("setJYItem")]
         public ResponseResult setJYItem([FromBody] JObject data)
         {
-            string itemNo = data["itemNo"].ToString();
             decimal? workQty = null;
             if (data["workQty"] != null && decimal.TryParse(data["workQty"] + "", out decimal qty))
             {
@@ -175,6 +174,7 @@ namespace MESApplication.Controllers.QC
             }
             try
             {
+                string itemNo = data["itemNo"].ToString();
                 dynamic ret = new System.Dynamic.ExpandoObject();
                 var tbBillList = new XJService().setJYItem(itemNo, workQty);
                 ret.tbBillList = tbBillList;
@@ -518,7 +518,7 @@ namespace MESApplication.Controllers.QC
         {
             string item = data["itemno"]?.ToString();
 
-            if (item == null || item == "")
+            if (item == null || item == "" || SJController.HasParentSegment(item))
             {
                 return new ResponseResult()
                 {
@@ -529,8 +529,8 @@ namespace MESApplication.Controllers.QC
             }
 
             string ftpHost = AppSettings.Get("FtpHost:XJ");
-            string ftpUsername = "administrator";
-            string ftpPassword = "<FTP_PASSWORD>";
+            string ftpUsername = AppSettings.Get("FtpUser");
+            string ftpPassword = AppSettings.Get("FtpPassword");
             string targetPath = $"PQC/XJ/" + item;
             
             try
@@ -559,9 +559,13 @@ namespace MESApplication.Controllers.QC
             string item = data["itemno"]?.ToString();
 
             string ftpHost = AppSettings.Get("FtpHost:XJ");
-            string ftpUsername = "administrator";
-            string ftpPassword = "<FTP_PASSWORD>";
+            string ftpUsername = AppSettings.Get("FtpUser");
+            string ftpPassword = AppSettings.Get("FtpPassword");
             string targetPath = $"PQC/XJ/" + item;
+            if (SJController.HasParentSegment(item) || SJController.HasParentSegment(fileName))
+            {
+                return BadRequest(new ResponseResult { status = 1, message = "文件路径无效", data = "文件路径无效" });
+            }
             try
             {
                 // 先从FTP获取文件到临时缓存
@@ -596,6 +600,7 @@ namespace MESApplication.Controllers.QC
         private string GetMimeType(string fileName)
         {
             string contentType = "application/octet-stream";
+            fileName = fileName.ToLowerInvariant();
             if (fileName.EndsWith(".jpg") || fileName.EndsWith(".jpeg"))
                 contentType = "image/jpeg";
             else if (fileName.EndsWith(".png"))
@@ -604,17 +609,21 @@ namespace MESApplication.Controllers.QC
                 contentType = "image/gif";
             else if (fileName.EndsWith(".pdf"))
                 contentType = "application/pdf";
-            else if (fileName.EndsWith(".doc") || fileName.EndsWith(".docx"))
+            else if (fileName.EndsWith(".doc"))
                 contentType = "application/msword";
-            else if (fileName.EndsWith(".xls") || fileName.EndsWith(".xlsx"))
+            else if (fileName.EndsWith(".docx"))
+                contentType = "application/vnd.openxmlformats-officedocument.wordprocessingml.document";
+            else if (fileName.EndsWith(".xls"))
                 contentType = "application/vnd.ms-excel";
+            else if (fileName.EndsWith(".xlsx"))
+                contentType = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
             return contentType;
         }
 
         [HttpGet("downloadTemp")]
         public IActionResult DownloadTemp(string fileId, string fileName)
         {
-            if (string.IsNullOrEmpty(fileId))
+            if (!Guid.TryParse(fileId, out _))
             {
                 return NotFound();
             }
@@ -628,6 +637,7 @@ namespace MESApplication.Controllers.QC
             }
 
             byte[] fileBytes = System.IO.File.ReadAllBytes(tempPath);
+            System.IO.File.Delete(tempPath);
             return File(fileBytes, GetMimeType(fileName), fileName);
         }
 
