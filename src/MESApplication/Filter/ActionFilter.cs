@@ -53,6 +53,8 @@ namespace MESApplication.Filter
             }
             var requestBody = JsonConvert.SerializeObject(bodys);
             var logText = CreateRequestLogText(context.HttpContext.Request.Method, desc.ControllerName, desc.ActionName, requestHead, requestBody);
+            LoggerMonitor.LogDebug(logText);
+            ErrorLog.Write(logText);
         }
 
         public void OnActionExecuted(ActionExecutedContext context)
@@ -130,6 +132,7 @@ namespace MESApplication.Filter
     public class ErrorLog
     {
         private static readonly string DirectoryPath = AppDomain.CurrentDomain.BaseDirectory; // 获取程序根目录
+        private static readonly object FileLock = new object(); // 同一时刻只有一个请求写日志文件
 
         /// <summary>
         /// WriteErrorLog
@@ -137,14 +140,17 @@ namespace MESApplication.Filter
         /// <param name="message"></param>
         public static void Write(string moduleName, string message, Exception ex)
         {
-            string filePath = DirectoryPath + "log";
-            if (!System.IO.Directory.Exists(filePath)) System.IO.Directory.CreateDirectory(filePath);
-            string logFilePath = Path.Combine(filePath, DateTime.Now.ToString("yyyyMMddHH") + ".log");
-            if (!File.Exists(logFilePath))
+            lock (FileLock)
             {
-                using (File.Create(logFilePath)) { }
+                string filePath = DirectoryPath + "log";
+                if (!System.IO.Directory.Exists(filePath)) System.IO.Directory.CreateDirectory(filePath);
+                string logFilePath = Path.Combine(filePath, DateTime.Now.ToString("yyyyMMddHH") + ".log");
+                if (!File.Exists(logFilePath))
+                {
+                    using (File.Create(logFilePath)) { }
+                }
+                LogToFile(logFilePath, ex == null ? message : message + Environment.NewLine + ex);
             }
-            LogToFile(logFilePath, message);
         }
         public static void Write(string moduleName, Exception ex)
         {
