@@ -85,12 +85,12 @@ namespace MESApplication.Controllers
                 obj.tbBillList = b;
 
                 mes.Result = 0;
+                mes.DealWith = 0;
                 if (b)
                 {
                     mes.Result = 1;
+                    mes.DealWith = 1;
                 }
-
-                mes.DealWith = 1;
 
                 //保存到消息中心(日志)
                 _manager.save(mes);

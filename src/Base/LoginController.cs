@@ -98,9 +98,9 @@ namespace MESApplication.Controllers.Base
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 string url = AppSettings.Get("UpgradeUrl");
-                HttpResponseMessage response = await client.GetAsync(url);
+                using HttpResponseMessage response = await client.GetAsync(url);
                 response.EnsureSuccessStatusCode();
                 string responseBody = await response.Content.ReadAsStringAsync();
                 string Json = responseBody;
@@ -108,9 +108,9 @@ namespace MESApplication.Controllers.Base
 
                 return new ResponseResult { status = 0, message = "OK", data = obj };
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return null;
+                return ResponseResult.ResponseError(ex);
 
             }
 

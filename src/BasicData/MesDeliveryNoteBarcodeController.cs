@@ -25,7 +25,7 @@ namespace MESApplication.Controllers.BasicData
 
         private readonly string METHOD = "POST";
         private readonly string TableName = "MES_DELIVERY_NOTE_BARCODE";
-        private readonly string URL = "http://localhost:10054/api/MesDeliveryNoteBarcode/";
+        private readonly string URL = "http://localhost:10054/api/DeliveryBarcode/";
 
         [HttpPost("Save")]
         public ResponseResult Save(ErpBarcode barcode)

@@ -46,6 +46,8 @@ namespace MESApplication.Controllers.QcIssueResult
                 //保存成功钉钉工作流实例Id
                 dynamic tbBillList = new System.Dynamic.ExpandoObject();
                 tbBillList.tbBillList = m.SaveProcessNo(getQcIssueResultDetail.ReleaseNo, InstanceId);
+                if (!tbBillList.tbBillList)
+                    return StatusCode(500, $"保存钉钉工作流实例Id失败: {InstanceId}");
                 return Ok(ss);
             }
             catch (Exception ex)

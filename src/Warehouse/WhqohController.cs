@@ -34,7 +34,8 @@ namespace MESApplication.Controllers.Warehouse
                 dynamic resultInfos = new System.Dynamic.ExpandoObject();
                 var result = await whqohDtoManager.GetWhqoh(whqohDto);
                 resultInfos.tbBillList = result;
-                entity.Result = 0;
+                entity.Result = 1;
+                entity.DealWith = 1;
                 _manager.save(entity);
                 return new ResponseResult { status = 0, message = "OK", data = resultInfos };
             }
