@@ -60,7 +60,7 @@ namespace MESApplication.Controllers.ProductionOrder
                     messageCenter.Result = 1;
                 }
                 
-                messageCenter.DealWith = (short?)1;
+                messageCenter.DealWith = 1;
                 _manager.save(messageCenter);
                 return new ResponseResult { status = 0, message = "OK", data = tbBillList };
 
@@ -68,7 +68,7 @@ namespace MESApplication.Controllers.ProductionOrder
             catch (Exception e)
             {
                 messageCenter.Result = 0;
-                messageCenter.DealWith = (short?)0;
+                messageCenter.DealWith = 0;
                 messageCenter.ResultData = e.Message;
                 _manager.save(messageCenter);
                 return ResponseResult.ResponseError(e);
@@ -96,7 +96,7 @@ namespace MESApplication.Controllers.ProductionOrder
                     messageCenter.Result = 1;
                 }
                 
-                messageCenter.DealWith = (short?)1;
+                messageCenter.DealWith = 1;
                 _manager.save(messageCenter);
                 return new ResponseResult { status = 0, message = "OK", data = tbBillList };
                 
@@ -104,7 +104,7 @@ namespace MESApplication.Controllers.ProductionOrder
             catch (Exception e)
             {
                 messageCenter.Result = 0;
-                messageCenter.DealWith = (short?)0;
+                messageCenter.DealWith = 0;
                 messageCenter.ResultData = e.Message;
                 _manager.save(messageCenter);
                 return ResponseResult.ResponseError(e);

@@ -93,7 +93,7 @@ namespace MESApplication.Controllers.QcIssueResult
                 {
                     messageCenter.Result = 1;
                 }             
-                messageCenter.DealWith = (short?)1;
+                messageCenter.DealWith = 1;
                 _manager.save(messageCenter);
                 return new ResponseResult { status = 0, message = "OK", data = tbBillList };
 
@@ -101,7 +101,7 @@ namespace MESApplication.Controllers.QcIssueResult
             catch (Exception e)
             {
                 messageCenter.Result = 0;
-                messageCenter.DealWith = (short?)0;
+                messageCenter.DealWith = 0;
                 messageCenter.ResultData = e.Message;
                 _manager.save(messageCenter);
                 return ResponseResult.ResponseError(e);

@@ -32,7 +32,7 @@ namespace MESApplication.Controllers.Warehouse
             entity.Url = URL + "MiscellaneousReceipts";
             entity.Method = METHOD;
             entity.Data = JsonConvert.SerializeObject(mesItemQtRKDto);
-            entity.Status = (short)1;
+            entity.Status = 1;
             entity.CreateBy = "USR001";
 
             try
@@ -42,7 +42,7 @@ namespace MESApplication.Controllers.Warehouse
                 resultInfos.tbBillList = result;
                 entity.Result = 0;
                 if (result) entity.Result = 1;
-                entity.DealWith = (short)1;
+                entity.DealWith = 1;
                 _manager.save(entity);
                 return new ResponseResult { status = 0, message = "OK", data = resultInfos };
             }

@@ -26,7 +26,7 @@ namespace MESApplication.Controllers.Warehouse
             entity.Url = URL + "getWhqoh";
             entity.Method = METHOD;
             entity.Data = JsonConvert.SerializeObject(whqohDto);
-            entity.Status = (short)1;
+            entity.Status = 1;
             entity.CreateBy = "USR001";
 
             try
