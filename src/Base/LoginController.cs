@@ -103,8 +103,7 @@ namespace MESApplication.Controllers.Base
                 using HttpResponseMessage response = await client.GetAsync(url);
                 response.EnsureSuccessStatusCode();
                 string responseBody = await response.Content.ReadAsStringAsync();
-                string Json = responseBody;
-                var obj = JsonConvert.DeserializeObject<Root>(Json);
+                var obj = JsonConvert.DeserializeObject<Root>(responseBody);
 
                 return new ResponseResult { status = 0, message = "OK", data = obj };
             }

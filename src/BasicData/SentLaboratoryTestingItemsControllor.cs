@@ -65,7 +65,6 @@ namespace MESApplication.Controllers.BasicData
             try
             {
                 var result = n.Save(getLaboratoryDetails);
-                var json = Newtonsoft.Json.JsonConvert.SerializeObject(getLaboratoryDetails, Newtonsoft.Json.Formatting.Indented);
                 return Ok(result);
             }
             catch (Exception ex)
@@ -79,8 +78,7 @@ namespace MESApplication.Controllers.BasicData
         {
             try
             {
-                var Deletejson = n.DeleteLaboratory(JYDH);
-                return Ok(Deletejson);
+                return Ok(n.DeleteLaboratory(JYDH));
             }
             catch (Exception ex)
             {

@@ -48,11 +48,9 @@ namespace MESApplication.Controllers.DeliveryNote
             m.CreateBy = "PL017";
             try
             {
-                dynamic result = new System.Dynamic.ExpandoObject();
                 // Save returns its result directly, so it goes to the client as data, not wrapped
                 // in tbBillList as Delete does.
-                var tbBillList = this.m.Save(barcode);
-                result = tbBillList;
+                var result = this.m.Save(barcode);
                 // Any return without an exception counts as success here; the content of the
                 // returned value is not checked.
                 m.Result = 1;
@@ -89,9 +87,7 @@ namespace MESApplication.Controllers.DeliveryNote
             try
             {
                 // The list is returned as data unchanged; an empty input list still logs Result 1.
-                dynamic result = new System.Dynamic.ExpandoObject();
-                List<ReturnBarcode> tbBillList = this.m.SaveList(barcode);
-                result = tbBillList;
+                List<ReturnBarcode> result = this.m.SaveList(barcode);
                 m.Result = 1;
                 m.DealWith = 1;
                 _manager.save(m);

@@ -24,9 +24,7 @@ namespace MESApplication.Controllers.PLM
         {
             try
             {
-                dynamic tbBillList = new System.Dynamic.ExpandoObject();
-                tbBillList = m.RetrieveDrawings(ItemNo);
-                return new ResponseResult { status = 0, message = "OK", data = tbBillList };
+                return new ResponseResult { status = 0, message = "OK", data = m.RetrieveDrawings(ItemNo) };
             }
             catch (Exception e)
             {
@@ -38,10 +36,9 @@ namespace MESApplication.Controllers.PLM
         public IActionResult GetImageNames(string releaseNo)
         {
             
-            string f = ImageFolder;
-            string folderPath = Path.GetFullPath(Path.Combine(f, releaseNo));
+            string folderPath = Path.GetFullPath(Path.Combine(ImageFolder, releaseNo));
 
-            if (!IsInsideFolder(folderPath, f))
+            if (!IsInsideFolder(folderPath, ImageFolder))
             {
                 return BadRequest("文件夹路径无效");
             }

@@ -115,8 +115,7 @@ namespace MESApplication.Controllers.ProductionOrder
         {
             try
             {
-                var ss = m.GetProductionDetail(imageUrl);
-                return Ok(ss);
+                return Ok(m.GetProductionDetail(imageUrl));
             }
             catch (Exception ex)
             {

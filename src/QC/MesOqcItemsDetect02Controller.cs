@@ -210,14 +210,12 @@ namespace MESApplication.Controllers.QC
         {
             try
             {
-                dynamic tbBillList = new System.Dynamic.ExpandoObject();
                 var result = m.ItemBarCodeSubmit(dto);
-                tbBillList = result;
                 ResponseResult response = new ResponseResult()
                 {
                     status = 0,
                     message = "OK",
-                    data = tbBillList,
+                    data = result,
                 };
                 return response;
             }
@@ -234,14 +232,12 @@ namespace MESApplication.Controllers.QC
         {
             try
             {
-                dynamic tbBillList = new System.Dynamic.ExpandoObject();
                 var result = m.GetDetail5(dto);
-                tbBillList = result;
                 ResponseResult response = new ResponseResult()
                 {
                     status = 0,
                     message = "OK",
-                    data = tbBillList,
+                    data = result,
                 };
                 return response;
             }
@@ -255,14 +251,12 @@ namespace MESApplication.Controllers.QC
         {
             try
             {
-                dynamic tbBillList = new System.Dynamic.ExpandoObject();
-                var (item1, totalCount) = m.GetPage(queryObj);
-                tbBillList = item1;
+                var (rows, totalCount) = m.GetPage(queryObj);
                 ResponseResult response = new ResponseResult()
                 {
                     status = 0,
                     message = "OK",
-                    data = tbBillList,
+                    data = rows,
                     TotalCount = totalCount,
                 };
                 return response;

@@ -101,9 +101,8 @@ namespace MESApplication.Controllers.Warehouse
             {
                 dynamic tbBillList = new ExpandoObject();
                 var queryResult = m.GetInvItemInsList(entity);
-                var tbBillList_Result = queryResult.Item1;
                 var rowCount = queryResult.Item2;
-                tbBillList.tbBillList = tbBillList_Result;
+                tbBillList.tbBillList = queryResult.Item1;
             
                 var result = new ResponseResult()
                 {

@@ -56,19 +56,16 @@ namespace MESApplication.Controllers.Warehouse
             message.CreateBy = "PL017";
             try
             {
-                dynamic data = new ExpandoObject();
                 // Returns the rows for the given line and login; the response carries the table
                 // directly, not wrapped in an object.
                 DataTable tbBillList = m.GetTickeInfo(ccLoginDto.LineId, ccLoginDto.LoginId);   
-                data.tbBillList = tbBillList;
-                message.Result = 0;
                 message.Result = 1;
                 message.DealWith = 1;
                 // Saved before the response is built, so a failure while saving the log surfaces
                 // through the catch below and is logged a second time as failed.
                 _manager.save(message);
                 var result = new ResponseResult() { status = 0, message = "OK" };
-                result.data = data.tbBillList;
+                result.data = tbBillList;
                 return result;
             }
             catch (Exception ex)

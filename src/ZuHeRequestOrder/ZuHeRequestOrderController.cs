@@ -32,9 +32,7 @@ namespace MESApplication.Controllers.ZuHeRequestOrder
                 }
 
                 // 调用服务层保存数据
-                dynamic status = m.SaveZHBS(zuHeRequestsOrder);
-
-                return Ok(status);
+                return Ok(m.SaveZHBS(zuHeRequestsOrder));
             }
             catch (Exception ex)
             {
@@ -52,9 +50,7 @@ namespace MESApplication.Controllers.ZuHeRequestOrder
                     return BadRequest("ComboSingle 必须是一个非空数组");
                 }
 
-                dynamic status = m.deleateZHBS(zuHeRequestsOrder);
-
-                return Ok(status);
+                return Ok(m.deleateZHBS(zuHeRequestsOrder));
             }
             catch (Exception ex)
             {

@@ -7,17 +7,14 @@ import json, sys, uuid
 from datetime import datetime
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 
-instances = {}  # InstanceId -> the form it was started with
-
 
 class Handler(BaseHTTPRequestHandler):
     def do_POST(self):
         if self.path != "/process/start":
             self.send_error(404)
             return
-        form = json.loads(self.rfile.read(int(self.headers.get("Content-Length", 0))) or b"{}")
+        json.loads(self.rfile.read(int(self.headers.get("Content-Length", 0))) or b"{}")
         instance_id = uuid.uuid4().hex
-        instances[instance_id] = form
         body = f'{datetime.now():%Y-%m-%d %H:%M:%S} status:200 res:{json.dumps({"InstanceId": instance_id})}'.encode()
         self.send_response(200)
         self.send_header("Content-Type", "text/plain; charset=utf-8")

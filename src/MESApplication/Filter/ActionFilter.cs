@@ -46,11 +46,7 @@ namespace MESApplication.Filter
             var bodys = new Dictionary<string, object>();
             var actionArguments = context.ActionArguments;
             foreach (var argument in actionArguments)
-            {
-                var parameter = new Dictionary<string, object> { [argument.Key] = argument.Value };
-                foreach (var item in parameter)
-                    bodys.Add(item.Key, item.Value);
-            }
+                bodys.Add(argument.Key, argument.Value);
             var requestBody = JsonConvert.SerializeObject(bodys);
             var logText = CreateRequestLogText(context.HttpContext.Request.Method, desc.ControllerName, desc.ActionName, requestHead, requestBody);
             LoggerMonitor.LogDebug(logText);
@@ -60,8 +56,6 @@ namespace MESApplication.Filter
         public void OnActionExecuted(ActionExecutedContext context)
         {
             _stopwatch.Stop();
-            var time = _stopwatch.ElapsedMilliseconds;
-            var message = "";
             if (context.Exception != null)
             {
                 if (LoggerError != null)
