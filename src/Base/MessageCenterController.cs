@@ -66,19 +66,19 @@ public class MessageCenterController : ControllerBase
     
   
     [HttpPost("GetByPid")]
-    public ResponseResult ResetUpdate([FromBody] JObject data)
+    public ResponseResult GetByPid([FromBody] JObject data)
     {
         decimal pid = Convert.ToDecimal(data["pid"].ToString());
         try
         {
             dynamic rows = new ExpandoObject();
-            MessageCenter createRow = m.GetById(pid);
+            MessageCenter parentRow = m.GetById(pid);
             //创建MessageCenter类型的集合对象
-            List<MessageCenter> createRows = m.GetList(it => it.Pid == pid);
+            List<MessageCenter> childRows = m.GetList(it => it.Pid == pid);
             //添加进去
-            createRows.Add(createRow);
+            childRows.Add(parentRow);
 
-            rows.tbBillList = createRows;
+            rows.tbBillList = childRows;
             return new ResponseResult { status = 0, message = "OK", data = rows };
         }
         catch (Exception e)

@@ -20,12 +20,12 @@ namespace MESApplication.Controllers.BasicData
         [Route("queryPurview")]
         public ResponseResult QueryPurview([FromBody]JObject data)
         {
-            string usearno = data["userno"]?.ToString();
+            string userNo = data["userno"]?.ToString();
             ResponseResult res;
             List<UserPermission> permission;
             try
             {
-                permission = _sysUserService.QueryPurview(usearno);
+                permission = _sysUserService.QueryPurview(userNo);
                 if (permission.Count == 0)
                 {
                     res = new ResponseResult

@@ -19,10 +19,6 @@ namespace MESApplication.Controllers.DeliveryNote
     public class MesDeliveryNoteBarcodeController : ControllerBase
     {
         private readonly MessageCenterManager _manager = new MessageCenterManager();
-        /// <summary>
-        /// Named m like the local log record in each action; inside the actions, this.m reaches
-        /// this field and plain m is the log record.
-        /// </summary>
         private readonly MesDeliveryNoteBarcodeManager m = new MesDeliveryNoteBarcodeManager();
         private readonly String METHOD = "POST";
         private readonly String TableName = "MES_DELIVERY_NOTE_BARCODE";
@@ -37,35 +33,35 @@ namespace MESApplication.Controllers.DeliveryNote
         [HttpPost("Save")]
         public ResponseResult Save(PrintBarcode barcode)
         {
-            MessageCenter m = new MessageCenter();
-            m.TableName = TableName;
-            m.Url = URL + "Save";
-            m.Method = METHOD;
+            MessageCenter c = new MessageCenter();
+            c.TableName = TableName;
+            c.Url = URL + "Save";
+            c.Method = METHOD;
             // The payload is serialized before the try block, so it is logged even when the save
             // throws.
-            m.Data = JsonConvert.SerializeObject(barcode);
-            m.Status = 1;
-            m.CreateBy = "PL017";
+            c.Data = JsonConvert.SerializeObject(barcode);
+            c.Status = 1;
+            c.CreateBy = "PL017";
             try
             {
                 // Save returns its result directly, so it goes to the client as data, not wrapped
                 // in tbBillList as Delete does.
-                var result = this.m.Save(barcode);
+                var result = m.Save(barcode);
                 // Any return without an exception counts as success here; the content of the
                 // returned value is not checked.
-                m.Result = 1;
-                m.DealWith = 1;
-                _manager.save(m);
+                c.Result = 1;
+                c.DealWith = 1;
+                _manager.save(c);
                 return new ResponseResult { status = 0, message = "OK", data = result };
             }
             catch (Exception e)
             {
-                m.Result = 0;
-                m.DealWith = 0;
-                m.ResultData = e.Message;
+                c.Result = 0;
+                c.DealWith = 0;
+                c.ResultData = e.Message;
                 // If writing the log throws here, that exception escapes the action and the client
                 // gets no ResponseResult.
-                _manager.save(m);
+                _manager.save(c);
                 return ResponseResult.ResponseError(e);
             }
         }
@@ -77,28 +73,28 @@ namespace MESApplication.Controllers.DeliveryNote
         [HttpPost("SaveList")]
         public ResponseResult SaveList(List<PrintBarcode> barcode)
         {
-            MessageCenter m = new MessageCenter();
-            m.TableName = TableName;
-            m.Url = URL + "SaveList";
-            m.Method = METHOD;
-            m.Data = JsonConvert.SerializeObject(barcode);
-            m.Status = 1;
-            m.CreateBy = "PL017";
+            MessageCenter c = new MessageCenter();
+            c.TableName = TableName;
+            c.Url = URL + "SaveList";
+            c.Method = METHOD;
+            c.Data = JsonConvert.SerializeObject(barcode);
+            c.Status = 1;
+            c.CreateBy = "PL017";
             try
             {
                 // The list is returned as data unchanged; an empty input list still logs Result 1.
-                List<ReturnBarcode> result = this.m.SaveList(barcode);
-                m.Result = 1;
-                m.DealWith = 1;
-                _manager.save(m);
+                List<ReturnBarcode> result = m.SaveList(barcode);
+                c.Result = 1;
+                c.DealWith = 1;
+                _manager.save(c);
                 return new ResponseResult { status = 0, message = "OK", data = result };
             }
             catch (Exception e)
             {
-                m.Result = 0;
-                m.DealWith = 0;
-                m.ResultData = e.Message;
-                _manager.save(m);
+                c.Result = 0;
+                c.DealWith = 0;
+                c.ResultData = e.Message;
+                _manager.save(c);
                 return ResponseResult.ResponseError(e);
             }
         }
@@ -110,36 +106,36 @@ namespace MESApplication.Controllers.DeliveryNote
         [HttpPost("Delete")]
         public ResponseResult Delete(ErpBarcode barcode)
         {
-            MessageCenter m = new MessageCenter();
-            m.TableName = TableName;
-            m.Url = URL + "Delete";
-            m.Method = METHOD;
-            m.Data = JsonConvert.SerializeObject(barcode);
-            m.Status = 1;
-            m.CreateBy = "PL017";
+            MessageCenter c = new MessageCenter();
+            c.TableName = TableName;
+            c.Url = URL + "Delete";
+            c.Method = METHOD;
+            c.Data = JsonConvert.SerializeObject(barcode);
+            c.Status = 1;
+            c.CreateBy = "PL017";
             try
             {
                 dynamic result = new System.Dynamic.ExpandoObject();
-                var tbBillList = this.m.DeleteBarcode(barcode);
+                var tbBillList = m.DeleteBarcode(barcode);
                 result.tbBillList = tbBillList;
                 // A false result from the delete is logged as Result 0 but DealWith 1, meaning
                 // handled without error; the client still gets status 0 and sees false in
                 // tbBillList.
-                m.Result = 0;
+                c.Result = 0;
                 if (tbBillList)
                 {
-                    m.Result = 1;
+                    c.Result = 1;
                 }
-                m.DealWith = 1;
-                _manager.save(m);
+                c.DealWith = 1;
+                _manager.save(c);
                 return new ResponseResult { status = 0, message = "OK", data = result };
             }
             catch (Exception e)
             {
-                m.Result = 0;
-                m.DealWith = 0;
-                m.ResultData = e.Message;
-                _manager.save(m);
+                c.Result = 0;
+                c.DealWith = 0;
+                c.ResultData = e.Message;
+                _manager.save(c);
                 return ResponseResult.ResponseError(e);
             }
         }
@@ -151,35 +147,35 @@ namespace MESApplication.Controllers.DeliveryNote
         [HttpPost("DeleteList")]
         public ResponseResult DeleteList(List<ErpBarcode> barcode)
         {
-            MessageCenter m = new MessageCenter();
-            m.TableName = TableName;
-            m.Url = URL + "DeleteList";
-            m.Method = METHOD;
-            m.Data = JsonConvert.SerializeObject(barcode);
-            m.Status = 1;
-            m.CreateBy = "PL017";
+            MessageCenter c = new MessageCenter();
+            c.TableName = TableName;
+            c.Url = URL + "DeleteList";
+            c.Method = METHOD;
+            c.Data = JsonConvert.SerializeObject(barcode);
+            c.Status = 1;
+            c.CreateBy = "PL017";
             try
             {
                 dynamic result = new System.Dynamic.ExpandoObject();
                 // One boolean covers the whole batch, so the log does not record which items
                 // failed.
-                var tbBillList = this.m.DeleteBarcodeList(barcode);
+                var tbBillList = m.DeleteBarcodeList(barcode);
                 result.tbBillList = tbBillList;
-                m.Result = 0;
+                c.Result = 0;
                 if (tbBillList)
                 {
-                    m.Result = 1;
+                    c.Result = 1;
                 }
-                m.DealWith = 1;
-                _manager.save(m);
+                c.DealWith = 1;
+                _manager.save(c);
                 return new ResponseResult { status = 0, message = "OK", data = result };
             }
             catch (Exception e)
             {
-                m.Result = 0;
-                m.DealWith = 0;
-                m.ResultData = e.Message;
-                _manager.save(m);
+                c.Result = 0;
+                c.DealWith = 0;
+                c.ResultData = e.Message;
+                _manager.save(c);
                 return ResponseResult.ResponseError(e);
             }
         }

@@ -34,38 +34,38 @@ namespace MESApplication.Controllers.DeliveryNote
         [HttpPost("Save")]
         public ResponseResult Save(Delivery delivery)
         {
-            MessageCenter m = new MessageCenter();
-            m.TableName = TableName;
-            m.Url = URL + "Save";
-            m.Method = METHOD;
-            m.Data = JsonConvert.SerializeObject(delivery);
-            m.Status = 1;
+            MessageCenter c = new MessageCenter();
+            c.TableName = TableName;
+            c.Url = URL + "Save";
+            c.Method = METHOD;
+            c.Data = JsonConvert.SerializeObject(delivery);
+            c.Status = 1;
             // Every record is stamped with this fixed creator code, whoever the caller is.
-            m.CreateBy = "PL017";
+            c.CreateBy = "PL017";
             try
             {
                 dynamic result = new System.Dynamic.ExpandoObject();
-                var tbBillList = this.m.Save(delivery);
+                var tbBillList = m.Save(delivery);
                 result.tbBillList = tbBillList;
                 // Starts at 0 so only a true result marks the log record successful; a false save
                 // still returns status 0 with tbBillList false.
-                m.Result = 0;
+                c.Result = 0;
                 if (tbBillList)
                 {
-                    m.Result = 1;
+                    c.Result = 1;
                 }
-                m.DealWith = 1;
+                c.DealWith = 1;
                 // The log is written before the response is built; if it throws, the outer catch
                 // logs a second record with Result 0.
-                _manager.save(m);
+                _manager.save(c);
                 return new ResponseResult { status = 0, message = "OK", data = result };
             }
             catch (Exception e)
             {
-                m.Result = 0;
-                m.DealWith = 0;
-                m.ResultData = e.Message;
-                _manager.save(m);
+                c.Result = 0;
+                c.DealWith = 0;
+                c.ResultData = e.Message;
+                _manager.save(c);
                 return ResponseResult.ResponseError(e);
             }
         }
@@ -77,35 +77,35 @@ namespace MESApplication.Controllers.DeliveryNote
         [HttpPost("SaveList")]
         public ResponseResult SaveList(List<Delivery> delivery)
         {
-            MessageCenter m = new MessageCenter();
-            m.TableName = TableName;
-            m.Url = URL + "SaveList";
-            m.Method = METHOD;
-            m.Data = JsonConvert.SerializeObject(delivery);
-            m.Status = 1;
-            m.CreateBy = "PL017";
+            MessageCenter c = new MessageCenter();
+            c.TableName = TableName;
+            c.Url = URL + "SaveList";
+            c.Method = METHOD;
+            c.Data = JsonConvert.SerializeObject(delivery);
+            c.Status = 1;
+            c.CreateBy = "PL017";
             try
             {
                 dynamic result = new System.Dynamic.ExpandoObject();
                 // A single boolean for the whole list; a false result does not show which
                 // deliveries were not saved.
-                var tbBillList = this.m.SaveList(delivery);
+                var tbBillList = m.SaveList(delivery);
                 result.tbBillList = tbBillList;
-                m.Result = 0;
+                c.Result = 0;
                 if (tbBillList)
                 {
-                    m.Result = 1;
+                    c.Result = 1;
                 }
-                m.DealWith = 1;
-                _manager.save(m);
+                c.DealWith = 1;
+                _manager.save(c);
                 return new ResponseResult { status = 0, message = "OK", data = result };
             }
             catch (Exception e)
             {
-                m.Result = 0;
-                m.DealWith = 0;
-                m.ResultData = e.Message;
-                _manager.save(m);
+                c.Result = 0;
+                c.DealWith = 0;
+                c.ResultData = e.Message;
+                _manager.save(c);
                 return ResponseResult.ResponseError(e);
             }
         }
@@ -117,35 +117,35 @@ namespace MESApplication.Controllers.DeliveryNote
         [HttpPost("Delete")]
         public ResponseResult Delete(ErpDelivery delivery)
         {
-            MessageCenter m = new MessageCenter();
-            m.TableName = TableName;
-            m.Url = URL + "Delete";
-            m.Method = METHOD;
-            m.Data = JsonConvert.SerializeObject(delivery);
-            m.Status = 1;
-            m.CreateBy = "PL017";
+            MessageCenter c = new MessageCenter();
+            c.TableName = TableName;
+            c.Url = URL + "Delete";
+            c.Method = METHOD;
+            c.Data = JsonConvert.SerializeObject(delivery);
+            c.Status = 1;
+            c.CreateBy = "PL017";
             try
             {
                 dynamic result = new System.Dynamic.ExpandoObject();
                 // A false result here is logged as handled, DealWith 1, just as in the barcode
                 // deletes, not as an error.
-                var tbBillList = this.m.DeleteDelivery(delivery);
+                var tbBillList = m.DeleteDelivery(delivery);
                 result.tbBillList = tbBillList;
-                m.Result = 0;
+                c.Result = 0;
                 if (tbBillList)
                 {
-                    m.Result = 1;
+                    c.Result = 1;
                 }
-                m.DealWith = 1;
-                _manager.save(m);
+                c.DealWith = 1;
+                _manager.save(c);
                 return new ResponseResult { status = 0, message = "OK", data = result };
             }
             catch (Exception e)
             {
-                m.Result = 0;
-                m.DealWith = 0;
-                m.ResultData = e.Message;
-                _manager.save(m);
+                c.Result = 0;
+                c.DealWith = 0;
+                c.ResultData = e.Message;
+                _manager.save(c);
                 return ResponseResult.ResponseError(e);
             }
         }
@@ -157,34 +157,34 @@ namespace MESApplication.Controllers.DeliveryNote
         [HttpPost("DeleteList")]
         public ResponseResult DeleteList(List<ErpDelivery> delivery)
         {
-            MessageCenter m = new MessageCenter();
-            m.TableName = TableName;
-            m.Url = URL + "DeleteList";
-            m.Method = METHOD;
-            m.Data = JsonConvert.SerializeObject(delivery);
-            m.Status = 1;
-            m.CreateBy = "PL017";
+            MessageCenter c = new MessageCenter();
+            c.TableName = TableName;
+            c.Url = URL + "DeleteList";
+            c.Method = METHOD;
+            c.Data = JsonConvert.SerializeObject(delivery);
+            c.Status = 1;
+            c.CreateBy = "PL017";
             try
             {
                 dynamic result = new System.Dynamic.ExpandoObject();
                 // Batch delete reports one boolean for all items in the list.
-                var tbBillList = this.m.DeleteDeliveryList(delivery);
+                var tbBillList = m.DeleteDeliveryList(delivery);
                 result.tbBillList = tbBillList;
-                m.Result = 0;
+                c.Result = 0;
                 if (tbBillList)
                 {
-                    m.Result = 1;
+                    c.Result = 1;
                 }
-                m.DealWith = 1;
-                _manager.save(m);
+                c.DealWith = 1;
+                _manager.save(c);
                 return new ResponseResult { status = 0, message = "OK", data = result };
             }
             catch (Exception e)
             {
-                m.Result = 0;
-                m.DealWith = 0;
-                m.ResultData = e.Message;
-                _manager.save(m);
+                c.Result = 0;
+                c.DealWith = 0;
+                c.ResultData = e.Message;
+                _manager.save(c);
                 return ResponseResult.ResponseError(e);
             }
         }

@@ -123,8 +123,8 @@ namespace MESApplication.Controllers.QC
                 dynamic res = new ExpandoObject();
                 // A new service instance is created for each request, so nothing is kept between
                 // calls.
-                LljService sfcService = new LljService();
-                var status = sfcService.SetQSItemDetail(detail);
+                LljService lljService = new LljService();
+                var status = lljService.SetQSItemDetail(detail);
                 res.tbBillList = status;
                 return new ResponseResult { status = 0, message = "OK", data = res };
             }
@@ -143,8 +143,8 @@ namespace MESApplication.Controllers.QC
             try
             {
                 dynamic res = new ExpandoObject();
-                LljService sfcService = new LljService();
-                var status = sfcService.UpdateQSItemDetail(detail);
+                LljService lljService = new LljService();
+                var status = lljService.UpdateQSItemDetail(detail);
                 res.tbBillList = status;
                 return new ResponseResult { status = 0, message = "OK", data = res };
             }
@@ -159,12 +159,12 @@ namespace MESApplication.Controllers.QC
         /// method stores the remark.
         /// </summary>
         [HttpPost("saveRemarksGid")]
-        public ResponseResult saveRemarksGid([FromBody] LLJDto rkjDto)
+        public ResponseResult saveRemarksGid([FromBody] LLJDto lljDto)
         {
             try
             {
                 dynamic res = new ExpandoObject();
-                var status = new LljService().saveRemarksGid(rkjDto);
+                var status = new LljService().saveRemarksGid(lljDto);
                 res.tbBillList = status;
                 return new ResponseResult { status = 0, message = "OK", data = res };
             }
@@ -175,12 +175,12 @@ namespace MESApplication.Controllers.QC
         }
 
         [HttpPost("saveRemarksPid")]
-        public ResponseResult saveRemarksPid([FromBody] LLJDto rkjDto)
+        public ResponseResult saveRemarksPid([FromBody] LLJDto lljDto)
         {
             try
             {
                 dynamic res = new ExpandoObject();
-                var status = new LljService().saveRemarksPid(rkjDto);
+                var status = new LljService().saveRemarksPid(lljDto);
                 res.tbBillList = status;
                 return new ResponseResult { status = 0, message = "OK", data = res };
             }
@@ -213,12 +213,12 @@ namespace MESApplication.Controllers.QC
         /// body anyway, so this action reads JSON like the others.
         /// </summary>
         [HttpPost("IqcQaSubmit")]
-        public ResponseResult IqcQaSubmit(LLJDto rkjDto)
+        public ResponseResult IqcQaSubmit(LLJDto lljDto)
         {
             try
             {
                 dynamic res = new ExpandoObject();
-                var conclusion = new LljService().IqcQaSubmit(rkjDto);
+                var conclusion = new LljService().IqcQaSubmit(lljDto);
                 res.tbBillList = conclusion;
                 return new ResponseResult { status = 0, message = "OK", data = res };
             }

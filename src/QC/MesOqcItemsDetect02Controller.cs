@@ -41,12 +41,12 @@ namespace MESApplication.Controllers.QC
         }
 
         [HttpPost("saveRemarksGid")]//批次号备注
-        public ResponseResult saveRemarksGid([FromBody] LLJDto rkjDto)
+        public ResponseResult saveRemarksGid([FromBody] LLJDto lljDto)
         {
             try
             {
                 dynamic resultInfos = new System.Dynamic.ExpandoObject();
-                var result = m.saveRemarksGid(rkjDto);
+                var result = m.saveRemarksGid(lljDto);
                 resultInfos.tbBillList = result;
                 ResponseResult response = new ResponseResult()
                 {
@@ -111,15 +111,15 @@ namespace MESApplication.Controllers.QC
         /// <summary>
         /// OQC终审提交
         /// </summary>
-        /// <param name="rkjDto"></param>
+        /// <param name="lljDto"></param>
         /// <returns></returns>
         [HttpPost("IqcQaSubmit")]//OQC终审提交
-        public ResponseResult IqcQaSubmit(LLJDto rkjDto)
+        public ResponseResult IqcQaSubmit(LLJDto lljDto)
         {
             try
             {
                 dynamic resultInfos = new System.Dynamic.ExpandoObject();
-                var result = m.IqcQaSubmit(rkjDto);
+                var result = m.IqcQaSubmit(lljDto);
                 resultInfos.tbBillList = result;
                 ResponseResult response = new ResponseResult()
                 {
@@ -136,12 +136,12 @@ namespace MESApplication.Controllers.QC
         }
 
         [HttpPost("saveRemarksPid")]
-        public ResponseResult saveRemarksPid([FromBody] LLJDto rkjDto)
+        public ResponseResult saveRemarksPid([FromBody] LLJDto lljDto)
         {
             try
             {
                dynamic resultInfos = new System.Dynamic.ExpandoObject();
-                var result = m.saveRemarksPid(rkjDto);
+                var result = m.saveRemarksPid(lljDto);
                   resultInfos.tbBillList = result;
                 ResponseResult response = new ResponseResult()
                 {

@@ -294,12 +294,12 @@ namespace MESApplication.Controllers.QC
         /// 【保存：试验及结论】
         /// </summary>
         [HttpPost("saveItem")]
-        public ResponseResult saveItem([FromBody] RKJDto xjDto)
+        public ResponseResult saveItem([FromBody] RKJDto rkjDto)
         {
             try
             {
                 dynamic tb = new ExpandoObject();
-                var n = new RKJService().saveItem(xjDto);
+                var n = new RKJService().saveItem(rkjDto);
 
                 tb.tbBillList = n;
                 return new ResponseResult { status = 0, message = "OK", data = tb };

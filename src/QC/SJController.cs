@@ -387,13 +387,13 @@ namespace MESApplication.Controllers.QC
 
         //保存主项目备注
         [HttpPost("saveRemarksGid")]
-        public ResponseResult saveRemarksGid([FromBody] QsItem rkjDto)
+        public ResponseResult saveRemarksGid([FromBody] QsItem item)
         {
             try
             {
                 dynamic data = new ExpandoObject();
 
-                var num = new SJService().saveRemarksGid(rkjDto);
+                var num = new SJService().saveRemarksGid(item);
                 //返回对象
                 data.tbBillList = num;
 
@@ -413,13 +413,13 @@ namespace MESApplication.Controllers.QC
 
         //保存子项目备注
         [HttpPost("saveRemarksPid")]
-        public ResponseResult saveRemarksPid([FromBody] QsItem rkjDto)
+        public ResponseResult saveRemarksPid([FromBody] QsItem item)
         {
             try
             {
                 dynamic data = new ExpandoObject();
 
-                var num = new SJService().saveRemarksPid(rkjDto);
+                var num = new SJService().saveRemarksPid(item);
                 //返回对象
                 data.tbBillList = num;
 
@@ -439,13 +439,13 @@ namespace MESApplication.Controllers.QC
 
         //按id保存备注
         [HttpPost("saveRemarksById")]
-        public ResponseResult saveRemarksById([FromBody] QsItem rkjDto)
+        public ResponseResult saveRemarksById([FromBody] QsItem item)
         {
             try
             {
                 dynamic data = new ExpandoObject();
 
-                var num = new SJService().saveRemarksById(rkjDto);
+                var num = new SJService().saveRemarksById(item);
                 //返回对象
                 data.tbBillList = num;
 

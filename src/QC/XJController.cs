@@ -441,14 +441,14 @@ namespace MESApplication.Controllers.QC
 
         //保存备注
         [HttpPost("saveRemarksGid")]
-        public ResponseResult saveRemarksGid([FromBody] XJDto rkjDto)
+        public ResponseResult saveRemarksGid([FromBody] XJDto xjDto)
         {
 
             try
             {
 
                 dynamic ret = new System.Dynamic.ExpandoObject();
-                int tbBillList = new XJService().saveRemarksGid(rkjDto);
+                int tbBillList = new XJService().saveRemarksGid(xjDto);
                 ret.tbBillList = tbBillList;
 
                 return new ResponseResult()
@@ -465,14 +465,14 @@ namespace MESApplication.Controllers.QC
         }
 
         [HttpPost("saveRemarksPid")]
-        public ResponseResult saveRemarksPid([FromBody] XJDto rkjDto)
+        public ResponseResult saveRemarksPid([FromBody] XJDto xjDto)
         {
 
             try
             {
 
                 dynamic ret = new System.Dynamic.ExpandoObject();
-                int tbBillList = new XJService().saveRemarksPid(rkjDto);
+                int tbBillList = new XJService().saveRemarksPid(xjDto);
                 ret.tbBillList = tbBillList;
 
                 return new ResponseResult()
@@ -489,14 +489,14 @@ namespace MESApplication.Controllers.QC
         }
 
         [HttpPost("saveRemarksById")]
-        public ResponseResult saveRemarksById([FromBody] XJDto rkjDto)
+        public ResponseResult saveRemarksById([FromBody] XJDto xjDto)
         {
 
             try
             {
 
                 dynamic ret = new System.Dynamic.ExpandoObject();
-                int tbBillList = new XJService().saveRemarksById(rkjDto);
+                int tbBillList = new XJService().saveRemarksById(xjDto);
                 ret.tbBillList = tbBillList;
 
                 return new ResponseResult()

@@ -36,19 +36,17 @@ namespace MESApplication.Controllers.QcIssueResult
             {
                 DecodeUrlEncodedProperties(getQcIssueResultDetail);
                 // 调用服务方法启动工作流实例
-                var ss = m.GetProcessNo(getQcIssueResultDetail);
+                var reply = m.GetProcessNo(getQcIssueResultDetail);
                 // 截取json的字段，去除时间及status，res的头尾部分
-                var jsonPart = ss.Substring(ss.IndexOf("{"));
+                var jsonPart = reply.Substring(reply.IndexOf("{"));
                 // 解析Json查找 InstanceId
                 JObject jsoneData = JObject.Parse(jsonPart);
                 //获取钉钉工作流实例Id
                 string? InstanceId = jsoneData["InstanceId"].ToString();
                 //保存成功钉钉工作流实例Id
-                dynamic tbBillList = new System.Dynamic.ExpandoObject();
-                tbBillList.tbBillList = m.SaveProcessNo(getQcIssueResultDetail.ReleaseNo, InstanceId);
-                if (!tbBillList.tbBillList)
+                if (!m.SaveProcessNo(getQcIssueResultDetail.ReleaseNo, InstanceId))
                     return StatusCode(500, $"保存钉钉工作流实例Id失败: {InstanceId}");
-                return Ok(ss);
+                return Ok(reply);
             }
             catch (Exception ex)
             {

@@ -83,9 +83,9 @@ public class THJService : QcBillService<QsItemThjReq>
     }
 
     /// <summary>Saves the items (a JSON array) on bill <paramref name="gid"/> in one transaction, marked as changed by <paramref name="userNo"/>; answers them.</summary>
-    public List<QsItemThjItem> saveInspectItem(string gid, string items, string userNo)
+    public List<QsItemThjItem> saveInspectItem(string gid, string itemsJson, string userNo)
     {
-        var list = JsonConvert.DeserializeObject<List<QsItemThjItem>>(items);
+        var list = JsonConvert.DeserializeObject<List<QsItemThjItem>>(itemsJson);
         list.ForEach(i => i.UpdateBy = userNo);
         UseTran(() => SaveItems(Convert.ToDecimal(gid), list));
         return list;

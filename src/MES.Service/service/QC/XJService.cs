@@ -30,7 +30,7 @@ public class XJService : QcBillService<QsQaItemXj>
     }
 
     /// <summary>The work orders of a product item number.</summary>
-    public List<Womdaa> getItem(string daa001) => workOrders.GetList(w => w.Daa002 == daa001);
+    public List<Womdaa> getItem(string itemNo) => workOrders.GetList(w => w.Daa002 == itemNo);
 
     /// <summary>The items to check for an item number, from its standard; not saved until saveItem.</summary>
     public List<QsQaItemXj01> setJYItem(string itemNo, decimal? workQty) =>
